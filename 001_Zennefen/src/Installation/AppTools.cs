@@ -287,10 +287,10 @@ namespace Zennefen.Installation
 					// example, "RFEM\\{0}\\32-bit\\" gives "RFEM". Every parametrized template
 					// must contain a separator, because IndexOf would return -1 and Substring
 					// would then throw.
-					string knownKey = info.RegKeyName.Substring(0, info.RegKeyName.IndexOf(Path.DirectorySeparatorChar));
+					string knownKey = info.RegKeyName.Substring(0, info.RegKeyName.IndexOf('\\'));
 					// On a 64-bit OS, 32-bit installations write their keys to the WOW64
 					// redirected view. Reading the native path would therefore miss them.
-					if (Base.SystemTools.Platform == Base.Platform.x64 && info.Platform == Base.PlatformType.x86)
+					if (Base.SystemTools.Platform == Base.PlatformType.x64 && info.Platform == Base.PlatformType.x86)
 					{
 						knownKey = "Software\\Wow6432Node\\Zennefen\\" + knownKey;
 					}
@@ -457,7 +457,7 @@ namespace Zennefen.Installation
 			}
 			
 			// Read Server path
-			if (Base.SystemTools.Platform == Base.Platform.x64)
+			if (Base.SystemTools.Platform == Base.PlatformType.x64)
 			{
 				// On a 64-bit OS only the WOW64 view of the CLSID is read. The path found is
 				// therefore the 32-bit registration of the server.

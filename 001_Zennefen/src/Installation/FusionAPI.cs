@@ -43,6 +43,53 @@ namespace Zennefen.Installation
         ALL = VERSION | CULTURE | PUBLIC_KEY_TOKEN | PROCESSORARCHITECTURE | RETARGETABLE
     }
 
+    /// <summary>
+    /// FUSION_INSTALL_REFERENCE: who holds an assembly in the cache. A class, so that null passes
+    /// no reference.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal class InstallReference
+    {
+        public Int32 cbSize;
+        public Int32 flags;
+        public Guid guidScheme;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public String identifier;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public String nonCannonicalData;
+    }
+
+    /// <summary>
+    /// ASSEMBLY_INFO filled by IAssemblyCache.QueryAssemblyInfo.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct AssemblyInfo
+    {
+        public Int32 cbAssemblyInfo;
+        public Int32 assemblyFlags;
+        public Int64 assemblySizeInKB;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public String currentAssemblyPath;
+        public Int32 cchBuf;
+    }
+
+    /// <summary>
+    /// Entry points of fusion.dll.
+    /// </summary>
+    internal static class FusionAPI
+    {
+        [DllImport("fusion.dll")]
+        internal static extern Int32 CreateAssemblyCache(out IAssemblyCache ppAsmCache, Int32 reserved);
+
+        [DllImport("fusion.dll")]
+        internal static extern Int32 CreateAssemblyEnum(
+            out IAssemblyEnum ppEnum,
+            IntPtr pUnkReserved,
+            IAssemblyName pName,
+            AssemblyCacheFlags flags,
+            IntPtr pvReserved);
+    }
+
     // CreateAssemblyNameObject Flags
     internal enum CreateAssemblyNameObjectFlags
     {
@@ -132,7 +179,7 @@ namespace Zennefen.Installation
         /// </summary>
         [PreserveSig()]
         Int32 GetDisplayName(
-            StringBuilder pDisplayName,
+            [MarshalAs(UnmanagedType.LPWStr)] StringBuilder pDisplayName,
             ref Int32 pccDisplayName,
             Int32 displayFlags
             );
@@ -152,7 +199,7 @@ namespace Zennefen.Installation
         [PreserveSig()]
         Int32 GetName(
             ref Int32 pccBuffer,
-            StringBuilder pwzName
+            [MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwzName
             );
 
         [PreserveSig()]
@@ -170,6 +217,35 @@ namespace Zennefen.Installation
         [PreserveSig()]
         Int32 Clone(
             out IAssemblyName pAsmName
+            );
+    }
+    #endregion
+
+    #region IAssemblyEnum
+    /// <summary>
+    /// Walks the assemblies of the cache; the declaration order is the vtable layout.
+    /// </summary>
+    [ComImportAttribute(),
+     InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIUnknown),
+     Guid("21b8916c-f28e-11d2-a473-00c04f8ef448")]
+    internal interface IAssemblyEnum
+    {
+        /// <summary>
+        /// Returns S_FALSE (1) after the last assembly.
+        /// </summary>
+        [PreserveSig()]
+        Int32 GetNextAssembly(
+            IntPtr pvReserved,
+            out IAssemblyName ppName,
+            Int32 flags
+            );
+
+        [PreserveSig()]
+        Int32 Reset();
+
+        [PreserveSig()]
+        Int32 Clone(
+            out IAssemblyEnum ppEnum
             );
     }
     #endregion

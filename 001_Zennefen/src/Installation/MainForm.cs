@@ -177,7 +177,7 @@ namespace Zennefen.Installation
             Base.DLLogFile.AddStartLog("Detecting installed Revit versions");
             try
             {
-                List<RevitInfo> revitInfos = TordaTra.RevitInstaller.Initialize();
+                RevitInfo[] revitInfos = TordaTra.RevitInstaller.Initialize();
                 foreach (RevitInfo info in revitInfos)
                 {
                     // Obsolete versions are not offered. The rest start out checked.

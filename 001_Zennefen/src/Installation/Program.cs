@@ -35,12 +35,10 @@ namespace Zennefen.Installation
             // version up to the second dot and the last argument.
             if (args.Length == 4)
             {
-                // This check is case-sensitive, unlike the dispatch below, so "/I" runs but writes
-                // to the shared log.
-                if (Equals(args[0], "/i")
-                    || Equals(args[0], "-i")
-                    || Equals(args[0], "/u")
-                    || Equals(args[0], "-u"))
+                if (Tools.EqualsNoCase(args[0], "/i")
+                    || Tools.EqualsNoCase(args[0], "-i")
+                    || Tools.EqualsNoCase(args[0], "/u")
+                    || Tools.EqualsNoCase(args[0], "-u"))
                 {
                     int index = args[2].IndexOf('.');
                     // Second dot position: "5.12.3" gives index 4, so version becomes "5.12"; with

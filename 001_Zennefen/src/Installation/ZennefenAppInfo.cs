@@ -156,10 +156,10 @@ namespace Zennefen.Installation
             string regKeyName,
             string exeName,
             PlatformType platform,
-            ProxyStub[] ps,
-            TypeLibrary[] tlbList,
-            CoClass[] coClasses,
-            Interop[] interops)
+            ProxyStub[] ps = null,
+            TypeLibrary[] tlbList = null,
+            CoClass[] coClasses = null,
+            Interop[] interops = null)
         {
             _Name = name;
             _InternalName = internalName;
