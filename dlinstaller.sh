@@ -16,9 +16,9 @@ display=()
 [ -n "${DISPLAY:-}" ] || display=(xvfb-run -a -s "-screen 0 1024x768x24")
 
 if [ "${1:-}" = test ]; then
-    # The tests get a registry and Windows folders of their own.
+    # The tests get a registry and a temp folder of their own; they make their Windows folders.
     tmp=$(mktemp -d)
-    export MONO_REGISTRY_PATH="$tmp/registry" windir="$tmp/Windows" ProgramData="$tmp/ProgramData" TMPDIR="$tmp"
-    exec env "COMMONPROGRAMFILES(x86)=$tmp/CommonFiles" "${display[@]}" dotnet test --no-build "$root/tests/DLInstaller.Tests"
+    export MONO_REGISTRY_PATH="$tmp/registry" TMPDIR="$tmp"
+    exec "${display[@]}" dotnet test --no-build "$root/tests/DLInstaller.Tests"
 fi
 exec "${display[@]}" mono "$root/001_Zennefen/src/bin/Debug/net48/DLInstaller.exe" "$@"
