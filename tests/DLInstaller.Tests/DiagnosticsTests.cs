@@ -30,7 +30,8 @@ namespace Zennefen.Tests
             SetValue(Registry.ClassesRoot, ExcelTypeLibrary + @"\1.9\0\win32", string.Empty, AddFile("EXCEL19.tlb"));
             SetValue(Registry.ClassesRoot, ExcelTypeLibrary + @"\1.7\0\win32", string.Empty, Path.Combine(Folder, "EXCEL17.tlb"));
             string rfem = AddApp("RFEM", @"RFEM\5\64-bit\", "RFEM64.exe");
-            RegisterServer("RFEM3.Application", "{42CD7732-4536-4050-9247-F2EECE0CD3DA}", rfem + "RFEM64.exe", wow: false);
+            RegisterServer("RFEM3.Application", "{42CD7732-4536-4050-9247-F2EECE0CD3DA}", "\"" + rfem + "RFEM64.exe\"", wow: false);
+            RegisterServer("RFEM5.Application", "{5C397AC7-A317-4EE3-887C-0416236A44B1}", "\"" + rfem + "RFEM64.exe\"");
 
             string log = Logged(() => Analyzer.Start(false));
 
@@ -40,6 +41,7 @@ namespace Zennefen.Tests
             Assert.Contains("WARNING: com.sun.star.ServiceManager is not registered", log);
             Assert.Contains("AppName:    RFEM_5_64", log);
             Assert.Contains("Active COM server: yes", log);
+            Assert.Contains("RFEM5.Application: " + rfem + "RFEM64.exe (5.12.3.0)", log);
             Assert.Contains("Errors: 0, Warnings: 2, Exceptions: 0", log);
             Assert.NotNull(Registry.ClassesRoot.OpenSubKey(ExcelTypeLibrary + @"\1.7"));
 

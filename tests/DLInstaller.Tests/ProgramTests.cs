@@ -1,6 +1,7 @@
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
+using Zennefen.Base;
 using Zennefen.Installation;
 
 namespace Zennefen.Tests
@@ -22,6 +23,17 @@ namespace Zennefen.Tests
                 Assert.Contains("Application with name 'RFEM_5_64' not found.", log);
                 Assert.EndsWith("Closing log file" + System.Environment.NewLine, log);
             }
+        }
+
+        [Fact]
+        public void StartLogOpensTheRequestedLogWhileAnotherIsOpen()
+        {
+            DLLogFile.StartLog("DLInstaller_RFEM.log", string.Empty);
+            DLLogFile.StartLog("RFEM.log", string.Empty);
+            Assert.Equal(Path.Combine(DLRegistry.GetLogsFolder(string.Empty), "RFEM.log"), DLLogFile.LogPath);
+
+            DLLogFile.StartLog("RFEM.log", "Revit");
+            Assert.Equal(Path.Combine(DLRegistry.GetLogsFolder("Revit"), "RFEM.log"), DLLogFile.LogPath);
         }
 
         [Fact]

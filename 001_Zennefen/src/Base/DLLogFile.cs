@@ -37,15 +37,21 @@ namespace Zennefen.Base
         /// </summary>
         public static void StartLog(string fileName, string projectName)
         {
-            // A repeated call for a log whose path already ends with this file name keeps the open
-            // log and its records instead of truncating it.
-            if (!String.IsNullOrEmpty(_LogPath)
+            string path = DLRegistry.GetLogsFolder(projectName);
+
+            // A repeated call for the log that is open at this path keeps it and its records
+            // instead of truncating it.
+            if (Log != null
                 &&
-                _LogPath.EndsWith(fileName, StringComparison.CurrentCultureIgnoreCase))
+                Tools.EqualsNoCase(_LogPath, Path.Combine(path, fileName)))
             {
                 return;
             }
 
+            StartLog(fileName, projectName, path);
+        }
+        public static void StartLog(string fileName, string projectName, string logPath)
+        {
             // Closes the previous writer before switching so its handle on the old file is
             // released.
             if (Log != null)
@@ -53,11 +59,6 @@ namespace Zennefen.Base
                 Log.Close();
             }
 
-            string path = DLRegistry.GetLogsFolder(projectName);
-            StartLog(fileName, projectName, path);
-        }
-        public static void StartLog(string fileName, string projectName, string logPath)
-        {
             try
             {
                 // CreateDirectory builds every missing parent folder; an existing folder needs no

@@ -457,18 +457,19 @@ namespace Zennefen.Installation
 			}
 			
 			// Read Server path
+			key = null;
 			if (Base.SystemTools.Platform == Base.PlatformType.x64)
 			{
-				// On a 64-bit OS only the WOW64 view of the CLSID is read. The path found is
-				// therefore the 32-bit registration of the server.
+				// On a 64-bit OS the WOW64 view of the CLSID is read first, so the 32-bit
+				// registration of the server wins; a class registered only natively is read below.
 				key = Registry.ClassesRoot.OpenSubKey("Wow6432Node\\CLSID\\" + clsid + "\\LocalServer32");
 			}
-			else
+			if (key == null)
 			{
 				key = Registry.ClassesRoot.OpenSubKey("CLSID\\" + clsid + "\\LocalServer32");
 			}
 			// No LocalServer32 key means the class is not registered as an out-of-process server
-			// in the view that was read.
+			// in the views that were read.
 			if (key == null)
 			{
 				return string.Empty;
@@ -480,14 +481,15 @@ namespace Zennefen.Installation
 			{
 				return string.Empty;
 			}
-			// The registered command line may end with an automation switch. Cutting 12 characters
-			// assumes the switch is " /automation" (a space plus 11 characters) at the very end.
-			// For example, "C:\\P\\RFEM.exe /automation" becomes "C:\\P\\RFEM.exe". The test is
-			// case-insensitive, but the cut is purely positional.
-			if (appPath.ToLower().Contains("/automation"))
+			// The registered command line may hold an automation switch. The cut is made where the
+			// switch starts, so text after it goes too, and surrounding blanks and quotes are
+			// trimmed. For example, "\"C:\\P\\RFEM.exe\" /automation" becomes "C:\\P\\RFEM.exe".
+			int switchIndex = appPath.ToLower().IndexOf("/automation");
+			if (switchIndex >= 0)
 			{
-				appPath = appPath.Substring(0, appPath.Length - 12);
+				appPath = appPath.Substring(0, switchIndex);
 			}
+			appPath = appPath.Trim().Trim('"');
 			// The returned path must point to an existing file, so callers can pass it straight to
 			// FileVersionInfo.
 			if (!File.Exists(appPath))
@@ -513,7 +515,7 @@ namespace Zennefen.Installation
 
 			// Get file version
 			System.Diagnostics.FileVersionInfo fileVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo(appPath);
-			if (fileVersion == null)
+			if (fileVersion == null || fileVersion.FileVersion == null)
 			{
 				return string.Empty;
 			}

@@ -139,6 +139,7 @@ namespace Zennefen.Installation
                 MessageBox.Show(ex.Message, ex.Source);
             }
             Cursor = Cursors.Arrow;
+            btnStartDiag.Enabled = true;
         }
 
         private void btnShowLog_Click(object sender, EventArgs e)
@@ -175,6 +176,7 @@ namespace Zennefen.Installation
         {
             Base.DLLogFile.AddSeparator();
             Base.DLLogFile.AddStartLog("Detecting installed Revit versions");
+            bool bResult = true;
             try
             {
                 RevitInfo[] revitInfos = TordaTra.RevitInstaller.Initialize();
@@ -192,9 +194,10 @@ namespace Zennefen.Installation
             catch (Exception ex)
             {
                 Base.DLLogFile.AddLog(ex);
+                bResult = false;
                 MessageBox.Show("Initialization error", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            Base.DLLogFile.AddEndLog(true);
+            Base.DLLogFile.AddEndLog(bResult);
             Base.DLLogFile.AddSeparator();
         }
 

@@ -87,7 +87,10 @@ namespace Zennefen.Installation
             }
 
             // step 1: collect the registry info
-            Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
+            // The 64-bit pass opens the 64-bit view, which a 32-bit process would otherwise see
+            // redirected to the 32-bit keys.
+            Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine,
+                (platform == PlatformType.x64) ? Microsoft.Win32.RegistryView.Registry64 : Microsoft.Win32.RegistryView.Default);
 
             Microsoft.Win32.RegistryKey ndp = localMachine.OpenSubKey(rootMSKey + @"NET Framework Setup\NDP\");
 

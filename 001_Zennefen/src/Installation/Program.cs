@@ -155,6 +155,7 @@ namespace Zennefen.Installation
                                     if (!System.IO.File.Exists(args[1]))
                                     {
                                         Base.DLLogFile.AddError("File '{0}' not found.", args[1]);
+                                        Console.Error.Write("GAC installation failed.");
                                     }
                                     else if (!gacInstaller.Install(args[1]))
                                     {

@@ -258,9 +258,10 @@ namespace Zennefen.Installation
             if (keyServer == null)
                 return false;
 
-            // The default value of LocalServer32 holds the server command line. It is turned into
-            // a long path so it can be compared with AppPath, which may hold long folder names.
-            string serverName = SystemTools.GetLongPath(keyServer.GetValue(string.Empty) as string);
+            // The default value of LocalServer32 holds the server command line, its executable
+            // possibly quoted. Without quotes it is turned into a long path so it can be compared
+            // with AppPath, which may hold long folder names.
+            string serverName = SystemTools.GetLongPath((keyServer.GetValue(string.Empty) as string ?? string.Empty).Replace("\"", string.Empty));
             keyServer.Close();
 
             // Plain concatenation, not Path.Combine, so the match only succeeds when AppPath

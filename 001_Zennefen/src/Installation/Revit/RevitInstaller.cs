@@ -118,7 +118,8 @@ namespace Zennefen.Installation.Revit
                 if (!File.Exists(assemblyPath))
                 {
                     Base.DLLogFile.AddLog("File '{0}' not found", assemblyPath);
-                    // This early return skips the unload below, leaving the helper domain loaded.
+                    // The unload below is skipped by this early return, so it is done here.
+                    AppDomain.Unload(appDomain);
                     return false;
                 }
 
@@ -192,13 +193,13 @@ namespace Zennefen.Installation.Revit
 
                             // open path
                             string path = productCode.GetValue("InstallLocation") as string;
+                            productCode.Close();
 
                             if (!string.IsNullOrEmpty(path))
                             {
                                 // Newer installs keep Revit.exe in a Program subfolder; otherwise
                                 // the install folder itself is used.
                                 info.RevitPath = Path.Combine(path, @"Program"); // for Revit 2017
-                                productCode.Close();
 
                                 if (!Directory.Exists(info.RevitPath))
                                 {
