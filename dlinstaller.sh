@@ -21,4 +21,4 @@ if [ "${1:-}" = test ]; then
     export MONO_REGISTRY_PATH="$tmp/registry" TMPDIR="$tmp"
     exec "${display[@]}" dotnet test --no-build "$root/tests/DLInstaller.Tests"
 fi
-exec "${display[@]}" mono "$root/001_Zennefen/src/bin/Debug/net48/DLInstaller.exe" "$@"
+exec "${display[@]}" mono "$root/Zennefen/bin/Debug/net48/DLInstaller.exe" "$@"
