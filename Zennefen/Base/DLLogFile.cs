@@ -86,9 +86,9 @@ namespace Zennefen.Base
 
                 AddBasicInformation();
             }
-            catch (Exception ignored)
+            catch (Exception ex)
             {
-                Console.WriteLine(ignored.Message);
+                Console.WriteLine(ex.Message);
                 Log = null;
             }
         }
@@ -330,7 +330,7 @@ namespace Zennefen.Base
         /// <summary>
         /// Add exception message with date and offset
         /// </summary>
-        public static void AddException(Exception log, string specification = null)
+        public static void AddException(Exception ex, string specification = null)
         {
             AddSeparator();
 
@@ -342,32 +342,32 @@ namespace Zennefen.Base
                 AddLog("Specification: " + specification);
             }
 
-            AddLog("Source: " + log.Source);
-            AddLog("Message: " + log.Message);
+            AddLog("Source: " + ex.Source);
+            AddLog("Message: " + ex.Message);
 
-            if (log.InnerException != null)
+            if (ex.InnerException != null)
             {
-                AddLog("Inner Exception: " + log.InnerException.Message);
+                AddLog("Inner Exception: " + ex.InnerException.Message);
             }
 
             AddLog("Stack");
-            AddLog(log.StackTrace);
+            AddLog(ex.StackTrace);
 
             AddSeparator();
             AddLog("EXCEPTION End");
             AddSeparator();
 
             // Newlines become '|' so each exception stays a single line in the closing summary.
-            string settings = TimeNow + offset + "EXCEPTION: " + log.Message.Replace('\n', '|');
-            ExceptionMessages.Add(settings);
+            string line = TimeNow + offset + "EXCEPTION: " + ex.Message.Replace('\n', '|');
+            ExceptionMessages.Add(line);
         }
 
         public static void AddError(string error)
         {
             // Stored with time and indent so the summary repeats the line exactly as it appeared.
-            string settings = TimeNow + offset + "ERROR: " + error;
-            WriteLine(settings);
-            ErrorMessages.Add(settings);
+            string line = TimeNow + offset + "ERROR: " + error;
+            WriteLine(line);
+            ErrorMessages.Add(line);
         }
 
         public static void AddError(string error, params object[] args)
@@ -380,9 +380,9 @@ namespace Zennefen.Base
         /// </summary>
         public static void AddWarning(string warning)
         {
-            string settings = TimeNow + offset + "WARNING: " + warning;
-            WriteLine(settings);
-            WarningMessages.Add(settings);
+            string line = TimeNow + offset + "WARNING: " + warning;
+            WriteLine(line);
+            WarningMessages.Add(line);
         }
 
         public static void AddWarning(string warning, params object[] args)

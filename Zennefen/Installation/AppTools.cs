@@ -310,12 +310,12 @@ namespace Zennefen.Installation
 						{
 							// Clone first, so that one template can produce several independent
 							// entries, one per version.
-							ZennefenAppInfo diCloned = info.Clone() as ZennefenAppInfo;
-							if (diCloned.Initialize(name))
+							ZennefenAppInfo clone = info.Clone() as ZennefenAppInfo;
+							if (clone.Initialize(name))
 							{
 								// Different subkeys must produce different InternalNames, or Add
 								// throws on the duplicate.
-								ZennefenAppInfo.Add(diCloned.InternalName, diCloned);
+								ZennefenAppInfo.Add(clone.InternalName, clone);
 							}
 						}
 						// Closed only after all subkeys have been read, because GetSubKeyNames
@@ -327,10 +327,10 @@ namespace Zennefen.Installation
 				{
 					// Fixed templates, such as "RFEM_2_32" or "DICKQ", have no version slot. They
 					// are initialized with an empty string instead of a subkey name.
-					ZennefenAppInfo diCloned = info.Clone() as ZennefenAppInfo;
-					if (diCloned.Initialize(string.Empty))
+					ZennefenAppInfo clone = info.Clone() as ZennefenAppInfo;
+					if (clone.Initialize(string.Empty))
 					{
-						ZennefenAppInfo.Add(diCloned.InternalName, diCloned);
+						ZennefenAppInfo.Add(clone.InternalName, clone);
 					}
 				}
 			}

@@ -40,7 +40,7 @@ namespace Zennefen.Installation
         private System.Windows.Forms.CheckBox checkExcel;
         private System.Windows.Forms.CheckBox checkCOM;
         private System.Windows.Forms.CheckedListBox clbApplicationsR;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnShowLogCOM;
         private System.Windows.Forms.Button btnRegister;
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Zennefen.Installation
             this.btnStartDiag = new System.Windows.Forms.Button();
             this.tabPageCOM = new System.Windows.Forms.TabPage();
             this.clbApplicationsR = new System.Windows.Forms.CheckedListBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnShowLogCOM = new System.Windows.Forms.Button();
             this.btnRegister = new System.Windows.Forms.Button();
             this.tabPageRxCommon = new System.Windows.Forms.TabPage();
             this.gbTeklaStructures = new System.Windows.Forms.GroupBox();
@@ -397,7 +397,7 @@ namespace Zennefen.Installation
             // 
             this.tabPageCOM.Controls.Add(label4);
             this.tabPageCOM.Controls.Add(this.clbApplicationsR);
-            this.tabPageCOM.Controls.Add(this.button1);
+            this.tabPageCOM.Controls.Add(this.btnShowLogCOM);
             this.tabPageCOM.Controls.Add(this.btnRegister);
             this.tabPageCOM.Location = new System.Drawing.Point(4, 22);
             this.tabPageCOM.Name = "tabPageCOM";
@@ -428,16 +428,16 @@ namespace Zennefen.Installation
             this.clbApplicationsR.TabIndex = 10;
             this.clbApplicationsR.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbApplicationsR_ItemCheck);
             // 
-            // button1
+            // btnShowLogCOM
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.button1.Location = new System.Drawing.Point(13, 207);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 9;
-            this.button1.Text = "Show Log";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.btnShowLog_Click);
+            this.btnShowLogCOM.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnShowLogCOM.Location = new System.Drawing.Point(13, 207);
+            this.btnShowLogCOM.Name = "btnShowLogCOM";
+            this.btnShowLogCOM.Size = new System.Drawing.Size(75, 23);
+            this.btnShowLogCOM.TabIndex = 9;
+            this.btnShowLogCOM.Text = "Show Log";
+            this.btnShowLogCOM.UseVisualStyleBackColor = true;
+            this.btnShowLogCOM.Click += new System.EventHandler(this.btnShowLog_Click);
             // 
             // btnRegister
             // 

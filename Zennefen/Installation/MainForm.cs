@@ -9,7 +9,7 @@ namespace Zennefen.Installation
     public partial class MainForm : Form
     {
         private const int DefaultPage = 0;
-        private readonly Installer TordaTra;
+        private readonly Installer installer;
 
         #region Form events
 
@@ -18,7 +18,7 @@ namespace Zennefen.Installation
         {
             InitializeComponent();
 
-            TordaTra = new Installer();
+            installer = new Installer();
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Zennefen.Installation
             bool bResult = true;
             try
             {
-                RevitInfo[] revitInfos = TordaTra.RevitInstaller.Initialize();
+                RevitInfo[] revitInfos = installer.RevitInstaller.Initialize();
                 foreach (RevitInfo info in revitInfos)
                 {
                     // Obsolete versions are not offered. The rest start out checked.
@@ -211,7 +211,7 @@ namespace Zennefen.Installation
                 // Here the try wraps the whole loop, so an exception stops the remaining versions.
                 // A plain false return does not stop them.
                 foreach (RevitInfo info in clbRevitStructures.CheckedItems)
-                    bResult &= TordaTra.InstallRevit(info);
+                    bResult &= installer.InstallRevit(info);
             }
             catch (Exception ex)
             {
@@ -242,8 +242,8 @@ namespace Zennefen.Installation
             {
                 // Only the platform type differs between the x86 and x64 handlers. The installer
                 // is initialized again before every register or unregister call.
-                TordaTra.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x86, null, null, null, null));
-                bResult &= TordaTra.RegisterRxCommonNET();
+                installer.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x86, null, null, null, null));
+                bResult &= installer.RegisterRxCommonNET();
             }
             catch (Exception ex)
             {
@@ -262,8 +262,8 @@ namespace Zennefen.Installation
             bool bResult = true;
             try
             {
-                TordaTra.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x86, null, null, null, null));
-                bResult &= TordaTra.UnregisterRxCommonNET();
+                installer.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x86, null, null, null, null));
+                bResult &= installer.UnregisterRxCommonNET();
             }
             catch (Exception ex)
             {
@@ -282,8 +282,8 @@ namespace Zennefen.Installation
             bool bResult = true;
             try
             {
-                TordaTra.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x64, null, null, null, null));
-                bResult &= TordaTra.RegisterRxCommonNET();
+                installer.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x64, null, null, null, null));
+                bResult &= installer.RegisterRxCommonNET();
             }
             catch (Exception ex)
             {
@@ -302,8 +302,8 @@ namespace Zennefen.Installation
             bool bResult = true;
             try
             {
-                TordaTra.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x64, null, null, null, null));
-                bResult &= TordaTra.UnregisterRxCommonNET();
+                installer.Initialize(new ZennefenAppInfo("", "", "", "", Base.PlatformType.x64, null, null, null, null));
+                bResult &= installer.UnregisterRxCommonNET();
             }
             catch (Exception ex)
             {
@@ -324,8 +324,8 @@ namespace Zennefen.Installation
             {
                 // &= does not short-circuit, so the second plugin is attempted even when the first
                 // returns false. An exception from the first call skips the second.
-                result &= TordaTra.InstallRxTeklaPlugin();
-                result &= TordaTra.InstallRxTeklaPlugin2019();
+                result &= installer.InstallRxTeklaPlugin();
+                result &= installer.InstallRxTeklaPlugin2019();
             }
             catch (Exception ex)
             {
@@ -342,8 +342,8 @@ namespace Zennefen.Installation
             bool result = true;
             try
             {
-                result &= TordaTra.UninstallTeklaPlugins();
-                result &= TordaTra.UninstallTeklaPlugins2019();
+                result &= installer.UninstallTeklaPlugins();
+                result &= installer.UninstallTeklaPlugins2019();
             }
             catch (Exception ex)
             {

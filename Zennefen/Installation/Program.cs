@@ -29,7 +29,7 @@ namespace Zennefen.Installation
         [STAThread]
         static void Main(string[] args)
         {
-            string logNumber = string.Empty;
+            string logSuffix = string.Empty;
             #region Main CMD line creates separate log for each application
             // With exactly four arguments for /i or /u, the log file name carries the app, its
             // version up to the second dot and the last argument.
@@ -46,12 +46,12 @@ namespace Zennefen.Installation
                     index = args[2].IndexOf('.', index + 1);
 
                     string version = (index < 0) ? args[2] : args[2].Substring(0, index);
-                    logNumber = string.Format("_{0}_{1}_{2}", args[1], version, args[3]);
+                    logSuffix = string.Format("_{0}_{1}_{2}", args[1], version, args[3]);
                 }
             }
             #endregion
 
-            DLLogFile.StartLog(string.Format("DLInstaller{0}.log", logNumber), string.Empty);
+            DLLogFile.StartLog(string.Format("DLInstaller{0}.log", logSuffix), string.Empty);
 
             try
             {

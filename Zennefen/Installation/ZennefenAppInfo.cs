@@ -208,11 +208,11 @@ namespace Zennefen.Installation
                 _InternalName = string.Format(_InternalName, version);
             }
 
-            string keyName1 = DLRegistry.GetAppFolder(RegKeyName, Platform);
+            string appFolder = DLRegistry.GetAppFolder(RegKeyName, Platform);
             // AppPath is set only when the folder really exists, so it stays null for an app that
             // is registered but removed.
-            if (Directory.Exists(keyName1))
-                _AppPath = keyName1;
+            if (Directory.Exists(appFolder))
+                _AppPath = appFolder;
 
             // The version comes from HKLM\SOFTWARE\ZENNEFEN\<RegKeyName>, read in the registry
             // view of Platform. Example: "24.3" gives Row 24 and Build 3. A version with no dot,
