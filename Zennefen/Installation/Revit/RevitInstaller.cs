@@ -169,8 +169,7 @@ namespace Zennefen.Installation.Revit
         #region Revit management
         private void Initialize(string rootKey, List<RevitInfo> versions)
         {
-            RegistryKey localMachine = Registry.LocalMachine;
-            RegistryKey openedKey = localMachine.OpenSubKey(rootKey);
+            RegistryKey openedKey = Registry.LocalMachine.OpenSubKey(rootKey);
 
             if(openedKey != null)
             {
@@ -260,12 +259,12 @@ namespace Zennefen.Installation.Revit
                                 // Versions before 16 are still listed but InstallAll skips them.
                                 info.Obsolete = (info.MajorVersion < 16);
 
-                                string archictecture = key.Substring(17, 1);                                
-                                if (archictecture == "0")
+                                string architecture = key.Substring(17, 1);                                
+                                if (architecture == "0")
                                 {
                                     info.RevitName += " 32-bit";
                                 }
-                                else if (archictecture == "1")
+                                else if (architecture == "1")
                                 {
                                     info.RevitName += " 64-bit";
                                 }
@@ -307,13 +306,13 @@ namespace Zennefen.Installation.Revit
             // Cleared first so repeated calls do not duplicate entries.
             TableRevitInstalled.Clear();
 
-            Initialize(@"Software\\Microsoft\Windows\CurrentVersion\Uninstall", TableRevitInstalled);
+            Initialize(@"Software\Microsoft\Windows\CurrentVersion\Uninstall", TableRevitInstalled);
 
             if (SystemTools.Platform == PlatformType.x64)
             {
                 // Both registry views are scanned on x64, so 32-bit and 64-bit Revit installs are
                 // all found.
-                Initialize(@"Software\\Wow6432Node\\Microsoft\Windows\CurrentVersion\Uninstall", TableRevitInstalled);
+                Initialize(@"Software\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall", TableRevitInstalled);
             }
 
             return TableRevitInstalled.ToArray();
@@ -336,8 +335,7 @@ namespace Zennefen.Installation.Revit
                 string rfemAppConfig = AppTools.GetActiveVersionPath("RFEM5.Application");
                 if (!string.IsNullOrEmpty(rfemAppConfig))
                 {
-                    string logMsg = "Updating '" + revitPathExe + ".config' for RFEM...";
-                    Base.DLLogFile.AddStartLog(logMsg);
+                    Base.DLLogFile.AddStartLog("Updating '" + revitPathExe + ".config' for RFEM...");
 
                     bool retRFEM = Installer.UpdateAppConfig(rfemAppConfig, revitPathExe);
 
@@ -349,8 +347,7 @@ namespace Zennefen.Installation.Revit
                 string rstabAppConfig = AppTools.GetActiveVersionPath("RSTAB8.Application");
                 if (!string.IsNullOrEmpty(rstabAppConfig))
                 {
-                    string logMsg = "Updating '" + revitPathExe + ".config' for RSTAB...";
-                    Base.DLLogFile.AddStartLog(logMsg);
+                    Base.DLLogFile.AddStartLog("Updating '" + revitPathExe + ".config' for RSTAB...");
 
                     bool retRSTAB = Installer.UpdateAppConfig(rstabAppConfig, revitPathExe);
 
