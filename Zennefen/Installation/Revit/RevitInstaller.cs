@@ -332,24 +332,24 @@ namespace Zennefen.Installation.Revit
 
                 // register to RFEM
                 string revitPathExe = Path.Combine(info.RevitPath, "Revit.exe");
-                string rfemAppConfig = AppTools.GetActiveVersionPath("RFEM5.Application");
-                if (!string.IsNullOrEmpty(rfemAppConfig))
+                string rfemAppPath = AppTools.GetActiveVersionPath("RFEM5.Application");
+                if (!string.IsNullOrEmpty(rfemAppPath))
                 {
                     Base.DLLogFile.AddStartLog("Updating '" + revitPathExe + ".config' for RFEM...");
 
-                    bool retRFEM = Installer.UpdateAppConfig(rfemAppConfig, revitPathExe);
+                    bool retRFEM = Installer.UpdateAppConfig(rfemAppPath, revitPathExe);
 
                     Base.DLLogFile.AddEndLog(retRFEM);
                     retVal &= retRFEM;
                 }
 
                 // register to RSTAB
-                string rstabAppConfig = AppTools.GetActiveVersionPath("RSTAB8.Application");
-                if (!string.IsNullOrEmpty(rstabAppConfig))
+                string rstabAppPath = AppTools.GetActiveVersionPath("RSTAB8.Application");
+                if (!string.IsNullOrEmpty(rstabAppPath))
                 {
                     Base.DLLogFile.AddStartLog("Updating '" + revitPathExe + ".config' for RSTAB...");
 
-                    bool retRSTAB = Installer.UpdateAppConfig(rstabAppConfig, revitPathExe);
+                    bool retRSTAB = Installer.UpdateAppConfig(rstabAppPath, revitPathExe);
 
                     Base.DLLogFile.AddEndLog(retRSTAB);
                     retVal &= retRSTAB;
